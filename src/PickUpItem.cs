@@ -33,6 +33,7 @@ public class PickUpItem : MonoBehaviour
 
     void Update()
     {
+        AnimationSprite2d();
     }
 
     void AnimationSprite2d()
@@ -80,6 +81,7 @@ public class PickUpItem : MonoBehaviour
 
     void PickItem()
     {
-
+        GS.isFound = true;
+        gameObject.SetActive(false);
     }
 }

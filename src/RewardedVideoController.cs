@@ -100,6 +100,8 @@ public class RewardedVideoController : MonoBehaviour
 
     private void Awake()
     {
+        if (clearPrefsOnStart)
+            PlayerPrefs.DeleteAll ();
         Instance = this;
 
         // Every rewarded-video outcome closes all three dialogs whether the video was shown or
