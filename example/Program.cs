@@ -46,7 +46,10 @@ void Reward (TimeBasedItem item, TypeOfReward type, string what)
     Console.WriteLine ($"   {what}: balance {shop.currencyLabel.text}, dialog open {shop.rewardDialogUI.activeSelf}");
 }
 Reward (s.freeItem, TypeOfReward.Free, "Free");
-Reward (s.videoItem, TypeOfReward.Video, "Video refused");
+// The controller's screen is left and shown again: the engine disables and enables it.
+shop.gameObject.SendMessage ("OnDisable");
+shop.gameObject.SendMessage ("OnEnable");
+Reward (s.videoItem, TypeOfReward.Video, "Video refused after a disable and enable");
 s.adMob.nextVideoWatched = true;
 Reward (s.videoItem, TypeOfReward.Video, "Video watched");
 

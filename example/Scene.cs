@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Does the engine's part for one scene: builds its objects and sets what the inspector would set;
-/// Load then calls Awake on every object in the order they were made, then Start.
+/// Load then calls Awake and OnEnable on every object in the order they were made, then Start.
 /// </summary>
 public class Scene
 {
@@ -84,7 +84,11 @@ public class Scene
     public void Load ()
     {
         foreach (var o in objects)
+        {
             o.SendMessage ("Awake");
+            if (o.activeSelf)
+                o.SendMessage ("OnEnable");
+        }
         foreach (var o in objects)
             o.SendMessage ("Start");
     }

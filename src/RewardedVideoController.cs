@@ -81,8 +81,23 @@ public class RewardedVideoController : MonoBehaviour
         AddCurrency (videoRewardAmount);
     }
 
+    void OnEnable ()
+    {
+        // Every rewarded-video outcome closes all three dialogs whether the video was shown or
+        // not; only the sound differs.
+        AdMob.OnRewardedVideoShown += PlaySuccess;
+        AdMob.OnRewardedVideoShown += CloseRewardDialog;
+        AdMob.OnRewardedVideoShown += CloseSimpleLockDialog;
+        AdMob.OnRewardedVideoShown += CloseShopLockDialog;
+
+        AdMob.OnRewardedVideoNotShown += PlayDeny;
+        AdMob.OnRewardedVideoNotShown += CloseRewardDialog;
+        AdMob.OnRewardedVideoNotShown += CloseSimpleLockDialog;
+        AdMob.OnRewardedVideoNotShown += CloseShopLockDialog;
+    }
+
     /// <summary>
-    /// Removes the AdMob handlers added in Awake so the static events stop calling into this
+    /// Removes the AdMob handlers added in OnEnable so the static events stop calling into this
     /// component.
     /// </summary>
     void OnDisable ()
@@ -103,18 +118,6 @@ public class RewardedVideoController : MonoBehaviour
         if (clearPrefsOnStart)
             PlayerPrefs.DeleteAll ();
         Instance = this;
-
-        // Every rewarded-video outcome closes all three dialogs whether the video was shown or
-        // not; only the sound differs.
-        AdMob.OnRewardedVideoShown += PlaySuccess;
-        AdMob.OnRewardedVideoShown += CloseRewardDialog;
-        AdMob.OnRewardedVideoShown += CloseSimpleLockDialog;
-        AdMob.OnRewardedVideoShown += CloseShopLockDialog;
-
-        AdMob.OnRewardedVideoNotShown += PlayDeny;
-        AdMob.OnRewardedVideoNotShown += CloseRewardDialog;
-        AdMob.OnRewardedVideoNotShown += CloseSimpleLockDialog;
-        AdMob.OnRewardedVideoNotShown += CloseShopLockDialog;
 
         // Base amount kept before CheckForVideoRewardIncrease raises videoRewardAmount. Prices and
         // bonuses are computed from it.

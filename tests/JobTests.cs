@@ -43,6 +43,9 @@ public class JobTests : SceneTest
         Reward (s.freeItem, TypeOfReward.Free);
         Assert.Equal (1500, s.shop.currency);
         Assert.Contains ("success", Sounds ());
+        // Disabled and enabled again, as the engine does when its screen is left and shown again.
+        s.shop.gameObject.SendMessage ("OnDisable");
+        s.shop.gameObject.SendMessage ("OnEnable");
         Reward (s.videoItem, TypeOfReward.Video);
         Assert.Equal (1500, s.shop.currency);
         Assert.Contains ("deny", Sounds ());
