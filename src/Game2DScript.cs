@@ -124,7 +124,7 @@ public class Game2DScript : MonoBehaviour
 			}
 			// Rounded to tenths, so fill and pitch move in steps: 730 of 1000 gives 0.7 and pitch
 			// 2.4.
-			roundedValue = (float)System.Math.Round((double)((float)currentValue/(float)maxResultValue),1);
+			roundedValue = (float)System.Math.Round(currentValue/maxResultValue,1);
 			SoundPlayer.Instance.SetLoopPitch(1 + roundedValue*2);
 			UpdateValueUI ();
 		}
