@@ -512,12 +512,9 @@ public class RewardedVideoController : MonoBehaviour
     static int secs;
     static int mins;
     static int hours;
-    static float microsecs;
     static string result = string.Empty;
     public static string SecondsToTime (float seconds)
     {
-        microsecs = seconds - (int)seconds;
-
         // Exactly 3600 takes the minutes branch and gives "60m:00s". Above it seconds are dropped:
         // 3725 gives "1h:02m", while 125.7 gives "2m:05s".
         if (seconds > 3600)
